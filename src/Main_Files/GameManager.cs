@@ -19,6 +19,9 @@ public class GameManager : MonoBehaviour
 
     void Start()
     {
+        // Get back the saved money
+        playerData.Load();
+
         if (DEBUG_RESET_PLAYERDATA_ON_START)
         {
             // Reset money to starter values

@@ -51,6 +51,7 @@ public class PlayerData : ScriptableObject
     public void UnlockNextSolarSystem()
     {
         solarSystems[latestSystemUnlock + 1].unlocked = true;
+        latestSystemUnlock++;
     }
 
     public void ResetPlayerData()
@@ -66,5 +67,6 @@ public class PlayerData : ScriptableObject
 
         // For small test game, this is okay.
         solarSystems[0].unlocked = true;
+        latestSystemUnlock = 0;
     }
 }

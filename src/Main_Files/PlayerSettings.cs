@@ -4,6 +4,7 @@ using UnityEngine.UI;
 public class PlayerSettings : MonoBehaviour
 {
     public AudioSource musicPlayer;
+    public AudioSource sfxPlayer;
     public Slider musicVolSlider;
     public Slider sfxVolSlider;
 
@@ -26,5 +27,6 @@ public class PlayerSettings : MonoBehaviour
 
     public void ChangeSFXVolume()
     {
+        sfxPlayer.volume = sfxVolSlider.value;
     }
 }
