@@ -188,7 +188,7 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Active(List<GameObject> objects)
         {
-            return objects.Where(o => Object.scene.Contains(o) && o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>().ToList());
+            return objects.Where(o => Object.scene.Contains(o) && o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>());
         }
 
         // As the engine does, a script's exception is logged and the frame goes on
