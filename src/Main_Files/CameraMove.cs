@@ -43,7 +43,7 @@ public class CameraMove : MonoBehaviour
         AtmosSlider.interactable = false;
         TempSlider.interactable = false;
         WaterSlider.interactable = false;
-         star = FindObjectOfType<PSystem>();
+        star = FindObjectOfType<PSystem>();
         planetCoords = new float[star.planets.Count];
         for (int i = 0; i < star.planets.Count; i++)
         {
